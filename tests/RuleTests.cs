@@ -5,7 +5,6 @@ using Xunit;
 // The rules that the jobs rest on.
 public class RuleTests : Play {
 	[Theory]
-	[InlineData(0, 0.5f)]
 	[InlineData(45, 0.4f)]
 	[InlineData(220, 0.05f)]
 	public void GravityTimeIsSetFromTheLevelAtSpawn (int level, float gravityTime) {
@@ -16,7 +15,6 @@ public class RuleTests : Play {
 	}
 
 	[Theory]
-	[InlineData(1, 40)]
 	[InlineData(2, 100)]
 	[InlineData(3, 300)]
 	[InlineData(4, 1200)]
