@@ -102,7 +102,7 @@ public static class Game {
 	}
 
 	// What the camera shows: it looks toward -z, so +x is on the left.
-	public static string View () {
+	static string View () {
 		Dictionary<(int, int), char> cells = new Dictionary<(int, int), char>();
 		foreach(Renderer r in UnityEngine.Object.FindObjectsOfType<Renderer>()){
 			Color c = r.material.color;

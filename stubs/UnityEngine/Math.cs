@@ -29,9 +29,6 @@ namespace UnityEngine {
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		internal Vector3 Over(Vector3 s) { return new Vector3(x / s.x, y / s.y, z / s.z); }
 
-		internal N.Vector3 Numerics { get { return new N.Vector3(x, y, z); } }
-		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-
 		public override string ToString() {
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
@@ -53,7 +50,10 @@ namespace UnityEngine {
 
 		public static Quaternion Inverse(Quaternion a) { return new Quaternion(N.Quaternion.Inverse(a.q)); }
 		public static Quaternion operator *(Quaternion a, Quaternion b) { return new Quaternion(a.q * b.q); }
-		public static Vector3 operator *(Quaternion a, Vector3 v) { return Vector3.From(N.Vector3.Transform(v.Numerics, a.q)); }
+		public static Vector3 operator *(Quaternion a, Vector3 v) {
+			N.Vector3 turned = N.Vector3.Transform(new N.Vector3(v.x, v.y, v.z), a.q);
+			return new Vector3(turned.X, turned.Y, turned.Z);
+		}
 
 		// Degrees in [0,360), read back from the rotated axes.
 		public Vector3 eulerAngles {
