@@ -13,6 +13,9 @@ public class miku : MonoBehaviour {
 	//時間を格納
 	float updateTime;
 	float pathTime;
+	// The limits, drawn once for each wait.
+	float updateLimit;
+	float pathLimit;
 	//状態を格納
 	bool hideState;
 
@@ -23,20 +26,22 @@ public class miku : MonoBehaviour {
 		
 		//初期状態はfalse
 		hideState = false;
+		updateLimit = 10.0f + Random.value*10.0f;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// The limit is redrawn every frame, so the wait before showing falls between 10 and 20
+		// The limit is drawn once a wait, so the wait before showing falls between 10 and 20
 		// seconds.
 		if(!hideState)
 		{
 			//隠れてるときはこっち側を
-			if(updateTime > 10.0f + Random.value*10.0f)
+			if(updateTime > updateLimit)
 			{
 				//処理すんで変数戻す
 				hideState = true;
 				updateTime = 0.0f;
+				pathLimit = 1.0f + Random.value*2.0f;
 				
 				// Ten equal ranges of 0.1 pick the spot, and a value of 1.0 goes to the last one.
 				float tmpR = Random.value;
@@ -111,12 +116,13 @@ public class miku : MonoBehaviour {
 		else
 		{
 			//表示中はこっち
-			if(pathTime > 1.0f + Random.value*2.0f)
+			if(pathTime > pathLimit)
 			{
 				//処理すんで変数戻す
 				hideState = false;
-				// Stays shown for 1 to 3 seconds, again with the limit redrawn each frame.
+				// Stays shown for 1 to 3 seconds, again with the limit drawn once.
 				pathTime = 0.0f;
+				updateLimit = 10.0f + Random.value*10.0f;
 				
 				//初期位置戻す
 				transform.position = new Vector3(0.0f,-5.0f,0.0f);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -129,18 +130,26 @@ public class JobTests : Play {
 		float[] facing = { 9.4f, 354.3f, 326.06f, 264.18f, 240.1f, 180, 180, 114.8f, 67.9f, 176 };
 		Transform miku = GameObject.Find("miku").transform;
 		Vector3 hidden = new Vector3(0, -5, 0);
+		List<int> waits = new List<int>(), shown = new List<int>();
 		Frames(1);
 		int frames = 1;
-		for(; Near(hidden, miku.position); frames++){
-			Frames(1);
+		for(int cycle = 0; cycle < 20; cycle++, frames = 0){
+			for(; Near(hidden, miku.position); frames++){
+				Frames(1);
+			}
+			waits.Add(frames);
+			int spot = Array.IndexOf(xs, miku.position.x);
+			Assert.Equal(facing[spot], miku.eulerAngles.y, 2);
+			for(frames = 0; !Near(hidden, miku.position); frames++){
+				Frames(1);
+			}
+			shown.Add(frames);
 		}
-		Assert.InRange(frames, 500, 1001);
-		int spot = Array.IndexOf(xs, miku.position.x);
-		Assert.Equal(facing[spot], miku.eulerAngles.y, 2);
-		for(frames = 0; !Near(hidden, miku.position); frames++){
-			Frames(1);
-		}
-		Assert.InRange(frames, 50, 151);
+		Assert.All(waits, w => Assert.InRange(w, 500, 1001));
+		Assert.All(shown, s => Assert.InRange(s, 50, 151));
+		// Each limit is drawn once, so the times spread over 10 to 20 s and 1 to 3 s.
+		Assert.Contains(waits, w => w > 650);
+		Assert.Contains(shown, s => s > 100);
 	}
 
 	[Fact]
