@@ -1,25 +1,25 @@
 using UnityEngine;
 
 public class BlockMove : MonoBehaviour {
-	public float gravityTime;//No.62
-	private bool hitFlag;//No.89
-	private float beforY;//No.89
-	private float stopTime;//No.100
-	private bool stopFlag;//No.96
-	private bool soundFlag;//No.106
+	public float gravityTime;
+	private bool hitFlag;
+	private float beforY;
+	private float stopTime;
+	private bool stopFlag;
+	private bool soundFlag;
 
 	// 入力用のフラグ
-	private bool rightFlag;//No.63
-	private bool leftFlag;//No.87
-	private bool downFlag;//No.88
-	private bool RrotaFlag;//No.61
-	private bool LrotaFlag;//No.85
+	private bool rightFlag;
+	private bool leftFlag;
+	private bool downFlag;
+	private bool RrotaFlag;
+	private bool LrotaFlag;
 
-	private float updateIime;//No.72
-	private float updateIime2;//No.73
+	private float updateIime;
+	private float updateIime2;
 
 	// 子のオブジェクトを格納する
-	private GameObject[] childrenBlock = new GameObject[4];//No.75
+	private GameObject[] childrenBlock = new GameObject[4];
 	
 	private GameObject[] allBlock;
 	private GameObject soundObj;
@@ -179,7 +179,7 @@ public class BlockMove : MonoBehaviour {
 		}
 
 		// 自動下降
-		if(updateIime2 < gravityTime){//No.69
+		if(updateIime2 < gravityTime){
 			updateIime2 += Time.deltaTime;
 		}else{
 			updateIime2 = 0;
