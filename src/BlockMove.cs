@@ -15,8 +15,8 @@ public class BlockMove : MonoBehaviour {
 	private bool RrotaFlag;
 	private bool LrotaFlag;
 
-	private float updateIime;
-	private float updateIime2;
+	private float moveTime;
+	private float dropTime;
 
 	// 子のオブジェクトを格納する
 	private GameObject[] childrenBlock = new GameObject[4];
@@ -55,7 +55,7 @@ public class BlockMove : MonoBehaviour {
 			gravityTime = 0.05f;
 		}
 
-		updateIime = 0;
+		moveTime = 0;
 		// Landed cubes are collected once, at spawn. Destroyed ones compare equal to null, so the
 		// checks below skip them.
 		allBlock = GameObject.FindGameObjectsWithTag("cube");	
@@ -91,8 +91,8 @@ public class BlockMove : MonoBehaviour {
 
 			//GameOverかどうか確認してもらう
 			GameObject mainCodeObject = GameObject.Find("mainCode");
-			MainCode ver = mainCodeObject.GetComponent<MainCode>();
-			ver.DoCheck(visibleRange);
+			MainCode mainCode = mainCodeObject.GetComponent<MainCode>();
+			mainCode.DoCheck(visibleRange);
 			
 			//自己(BlockMove script)を削除
 			Destroy(GetComponent<BlockMove>());
@@ -136,10 +136,10 @@ public class BlockMove : MonoBehaviour {
 		float down = 0;
 
 		// 入力による移動の間隔を調整する
-		if(updateIime < 0.1){
-			updateIime += Time.deltaTime;
+		if(moveTime < 0.1){
+			moveTime += Time.deltaTime;
 		}else{
-			updateIime = 0;
+			moveTime = 0;
 
 			// 左右移動
 			if(rightFlag){
@@ -179,10 +179,10 @@ public class BlockMove : MonoBehaviour {
 		}
 
 		// 自動下降
-		if(updateIime2 < gravityTime){
-			updateIime2 += Time.deltaTime;
+		if(dropTime < gravityTime){
+			dropTime += Time.deltaTime;
 		}else{
-			updateIime2 = 0;
+			dropTime = 0;
 			if(DownMoveCheck(Vector3.down)){
 				transform.position += Vector3.down;
 			}else{
@@ -203,20 +203,19 @@ public class BlockMove : MonoBehaviour {
 	private bool RoteCheck(Vector3 rote){
 		Vector3[] tmpPos = new Vector3[4];
 		float tx, ty, x, y;
-		float aaa = rote.z;//z軸回転変数
-		// This is pi/180. With a child at local (1,0), rotating from 0 by +90 gives (0,1).
-		float tanTate = 0.017453292f;//角度をラジアンに変換
+		float angle = rote.z;//z軸回転変数
 
 		// A zero rotation is not tested and always counts as allowed.
-		if(aaa != 0){ // z軸回転のみ対応
+		if(angle != 0){ // z軸回転のみ対応
 			for(int i = 0; i < 4; i++){
 				// 親（＝パーティ中心地）から子どもの距離
 				tx = childrenBlock[i].transform.localPosition.x;
 				ty = childrenBlock[i].transform.localPosition.y;
 
 				// 回転後の子どもの位置x,yを計算し
-				x = tx * Mathf.Cos((aaa + transform.eulerAngles.z) * tanTate) - ty * Mathf.Sin((aaa + transform.eulerAngles.z) * tanTate);
-				y = tx * Mathf.Sin((aaa + transform.eulerAngles.z) * tanTate) + ty * Mathf.Cos((aaa + transform.eulerAngles.z) * tanTate);
+				// With a child at local (1,0), rotating from 0 by +90 gives (0,1).
+				x = tx * Mathf.Cos((angle + transform.eulerAngles.z) * Mathf.Deg2Rad) - ty * Mathf.Sin((angle + transform.eulerAngles.z) * Mathf.Deg2Rad);
+				y = tx * Mathf.Sin((angle + transform.eulerAngles.z) * Mathf.Deg2Rad) + ty * Mathf.Cos((angle + transform.eulerAngles.z) * Mathf.Deg2Rad);
 				
 				// さらに親の座標位置をたすことにより子ども座標を求める
 				tmpPos[i] = new Vector3(x, y, 0) + transform.position;
