@@ -446,7 +446,7 @@ public class MainCode : MonoBehaviour {
 		if(tmp2 == null)
 		{
 			tmp.transform.parent = parentLevel.transform;
-			tmp.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
+			tmp.transform.localPosition = Vector3.zero;
 			tmp.transform.localRotation = Quaternion.identity;
 		}
 		else
@@ -458,7 +458,7 @@ public class MainCode : MonoBehaviour {
 			tmp.transform.localRotation = Quaternion.identity;
 			
 			tmp2.transform.parent = parentLevel.transform;
-			tmp2.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
+			tmp2.transform.localPosition = Vector3.zero;
 			tmp2.transform.localRotation = Quaternion.identity;
 		}
 	}
