@@ -6,7 +6,7 @@ public delegate void Callback<T, U>(T arg1, U arg2);
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 
 /// <summary>
-/// Moves between a hidden spot at (0,-5,0) and one of ten fixed spots. hideState is true while it
+/// Moves between a hidden spot at (0,-5,0) and one of ten fixed spots. showState is true while it
 /// sits at a spot.
 /// </summary>
 public class miku : MonoBehaviour {
@@ -17,7 +17,7 @@ public class miku : MonoBehaviour {
 	float updateLimit;
 	float pathLimit;
 	//状態を格納
-	bool hideState;
+	bool showState;
 
 	// Use this for initialization
 	void Start () {
@@ -25,7 +25,7 @@ public class miku : MonoBehaviour {
 		transform.position = new Vector3(0.0f,-5.0f,0.0f);
 		
 		//初期状態はfalse
-		hideState = false;
+		showState = false;
 		updateLimit = 10.0f + Random.value*10.0f;
 	}
 	
@@ -33,13 +33,13 @@ public class miku : MonoBehaviour {
 	void Update () {
 		// The limit is drawn once a wait, so the wait before showing falls between 10 and 20
 		// seconds.
-		if(!hideState)
+		if(!showState)
 		{
 			//隠れてるときはこっち側を
 			if(updateTime > updateLimit)
 			{
 				//処理すんで変数戻す
-				hideState = true;
+				showState = true;
 				updateTime = 0.0f;
 				pathLimit = 1.0f + Random.value*2.0f;
 				
@@ -119,7 +119,7 @@ public class miku : MonoBehaviour {
 			if(pathTime > pathLimit)
 			{
 				//処理すんで変数戻す
-				hideState = false;
+				showState = false;
 				// Stays shown for 1 to 3 seconds, again with the limit drawn once.
 				pathTime = 0.0f;
 				updateLimit = 10.0f + Random.value*10.0f;
